@@ -152,16 +152,15 @@ namespace PingDisplay
             {
                 return;
             }
-            string candidate = __0;
             string english;
             string chinese;
-            if (EnToCn.TryGetValue(candidate, out chinese))
+            if (EnToCn.TryGetValue(__0, out chinese))
             {
-                english = candidate;
+                english = __0;
             }
-            else if (CnToEn.TryGetValue(candidate, out english))
+            else if (CnToEn.TryGetValue(__0, out english))
             {
-                chinese = candidate; // a Chinese label we made earlier
+                chinese = __0; // a Chinese label we made earlier
             }
             else
             {
@@ -430,8 +429,7 @@ namespace PingDisplay
                         {
                             // Any zh-prefixed code counts, e.g. "zh-Hans" and "zh-TW" give true
                             // and "en" gives false.
-                            bool chinese = code.StartsWith("zh", StringComparison.OrdinalIgnoreCase);
-                            return chinese;
+                            return code.StartsWith("zh", StringComparison.OrdinalIgnoreCase);
                         }
                     }
                 }
